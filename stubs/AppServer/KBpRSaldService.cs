@@ -31,13 +31,6 @@ namespace AppServer
             return value == null ? "null" : value.ToString();
         }
 
-        static object Held(string ProviderName)
-        {
-            object delta;
-            if (!providers.TryGetValue(ProviderName, out delta)) throw new FaultException("El proveedor " + ProviderName + " no tiene datos");
-            return delta;
-        }
-
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
             Print("AS_ApplyUpdates", ProviderName, Delta, MaxErrors, OwnerData);
@@ -49,7 +42,8 @@ namespace AppServer
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object[] Params, ref object OwnerData)
         {
             Print("AS_GetRecords", ProviderName, Count, Options, CommandText, Params, OwnerData);
-            object delta = Held(ProviderName);
+            object delta;
+            if (!providers.TryGetValue(ProviderName, out delta)) throw new FaultException("El proveedor " + ProviderName + " no tiene datos");
             RecsOut = 1;
             return delta;
         }
