@@ -49,7 +49,9 @@ namespace KBpRSaldBD
             g_valueA = valueA;
             g_valueB = valueB;
 
-            // The wrapper itself is not kept, only its channel; Dispose closes that channel.
+            // The wrapper itself is not kept, only its channel; Dispose closes that channel, and a
+            // later call aborts it before opening the next.
+            if (com != null) ((IClientChannel)com).Abort();
             var client = new ServiceWrapper<IKBpRSaldWCF>(valueA, valueB);
             com = client.Channel;
         }
@@ -60,8 +62,8 @@ namespace KBpRSaldBD
         }
 
         /// <summary>
-        /// Retries once after a communication error or timeout; a second failure escapes the
-        /// handlers of this try and reaches COM as the raw exception.
+        /// Reconnects after a communication error or timeout but does not send the batch again,
+        /// since the server may have applied it already; the failure reaches COM as a COMException.
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
@@ -81,25 +83,15 @@ namespace KBpRSaldBD
             {
                 throw new COMException(oFe.Message);
             }
-            catch (CommunicationException)
+            catch (CommunicationException ce)
             {
                 InicializaServer();
-                // This replays the whole update batch, so if the first attempt reached the server
-                // before the connection dropped, the changes can be applied twice.
-                retVal = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-
-                if (retVal == null) return DBNull.Value;
-
-                return retVal;
+                throw new COMException(ce.GetType().FullName + Message);
             }
-            catch (TimeoutException)
+            catch (TimeoutException te)
             {
                 InicializaServer();
-                retVal = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-
-                if (retVal == null) return DBNull.Value;
-
-                return retVal;
+                throw new COMException(te.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -335,13 +327,13 @@ namespace KBpRSaldBD
             {
                 p_data_out = 0;
                 p_txtError = ce.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException te)
             {
                 p_data_out = 0;
                 p_txtError = te.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
@@ -525,8 +517,8 @@ namespace KBpRSaldBD
         }
 
         /// <summary>
-        /// Retries once after a reconnect; the cast is repeated inside each handler because
-        /// variables from the try block are not in scope there.
+        /// Reconnects after a communication error or timeout but does not run the statement again,
+        /// since the server may have run it already.
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
@@ -543,27 +535,15 @@ namespace KBpRSaldBD
             {
                 throw new COMException(oFe.Message);
             }
-            catch (CommunicationException)
+            catch (CommunicationException ce)
             {
-                // A statement that changes data runs twice if the first call reached the server
-                // before the failure.
                 InicializaServer();
-                object[] param = (object[])pDataIN;
-                object[] retVal;
-                int nret;
-                nret = com.EjecutarSQL(param, out retVal, out pStError);
-                pDataOUT = retVal;
-                return nret;
+                throw new COMException(ce.GetType().FullName + "  " + Message);
             }
-            catch (TimeoutException)
+            catch (TimeoutException te)
             {
                 InicializaServer();
-                object[] param = (object[])pDataIN;
-                object[] retVal;
-                int nret;
-                nret = com.EjecutarSQL(param, out retVal, out pStError);
-                pDataOUT = retVal;
-                return nret;
+                throw new COMException(te.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {

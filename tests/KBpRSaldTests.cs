@@ -51,6 +51,9 @@ namespace KBpRSaldBD.Tests
             Assert.Equal(0, LogIn("ana", out dataOut, out error));
             Assert.Equal(new object[] { "ana" }, dataOut);
             Assert.Equal("", error);
+            host.Close();
+            Assert.Equal(1, LogIn("ana", out dataOut, out error));
+            Assert.NotEqual("", error);
         }
 
         [Fact]
@@ -98,6 +101,10 @@ namespace KBpRSaldBD.Tests
             Assert.Equal(1, server.EjecutarSQL(new object[] { "select 1" }, out dataOut, out error));
             Assert.Equal(new object[] { "select 1" }, dataOut);
             Assert.Equal("", error);
+            LogIn("ana", out dataOut, out error);
+            RestartServer();
+            Assert.Throws<COMException>(() => server.EjecutarSQL(new object[] { "insert" }, out dataOut, out error));
+            Assert.Equal(1, server.EjecutarSQL(new object[] { "select 2" }, out dataOut, out error));
         }
 
         [Fact]
@@ -143,6 +150,9 @@ namespace KBpRSaldBD.Tests
             LogIn("ana", out dataOut, out error);
             server.AS_ApplyUpdates("Reconectado", new byte[] { 3 }, 0, out errors, ref ownerData);
             RestartServer();
+            Assert.Equal(new byte[] { 3 }, server.AS_GetRecords("Reconectado", -1, out records, 0, "", ref parameters, ref ownerData));
+            RestartServer();
+            Assert.Throws<COMException>(() => server.AS_ApplyUpdates("Reconectado", new byte[] { 4 }, 0, out errors, ref ownerData));
             Assert.Equal(new byte[] { 3 }, server.AS_GetRecords("Reconectado", -1, out records, 0, "", ref parameters, ref ownerData));
         }
 
