@@ -286,9 +286,9 @@ namespace KBpRSaldBD
             {
                 throw new COMException(oFe.Message);
             }
-            catch (CommunicationException oFe)
+            catch (CommunicationException ce)
             {
-                throw new COMException(oFe.Message);
+                throw new COMException(ce.Message);
             }
             catch (TimeoutException ex)
             {
@@ -311,11 +311,11 @@ namespace KBpRSaldBD
                 g_data_in = p_data_in;
                 
                 object[] p_data_in1 = (object[])p_data_in;
-                object[] p_data_out1;
+                object[] paramOUT;
                 int retVal;
 
-                retVal = com.ProgramLogin(p_data_in1, out p_data_out1, out p_txtError);
-                p_data_out = p_data_out1;
+                retVal = com.ProgramLogin(p_data_in1, out paramOUT, out p_txtError);
+                p_data_out = paramOUT;
 
                 return retVal;
             }
@@ -438,12 +438,12 @@ namespace KBpRSaldBD
         {
             try
             {
-                object[] _param = (object[])pArrPrograma;
-                object[] _paramOut;
+                object[] paramIN = (object[])pArrPrograma;
+                object[] paramOUT;
 
-                com.BuscarPathProgramaArreglo(_param, pStParams, pStTipUsua, pStCodUsua, out _paramOut);
+                com.BuscarPathProgramaArreglo(paramIN, pStParams, pStTipUsua, pStCodUsua, out paramOUT);
 
-                pDataOUT = _paramOut;
+                pDataOUT = paramOUT;
             }
             catch (FaultException oFe)
             {
@@ -525,11 +525,11 @@ namespace KBpRSaldBD
             try
             {
                 object[] param = (object[])pDataIN;
-                object[] retVal;
-                int nret;
-                nret = com.EjecutarSQL(param, out retVal, out pStError);
-                pDataOUT = retVal;
-                return nret;
+                object[] paramOUT;
+                int retVal;
+                retVal = com.EjecutarSQL(param, out paramOUT, out pStError);
+                pDataOUT = paramOUT;
+                return retVal;
             }
             catch (FaultException oFe)
             {
