@@ -111,9 +111,7 @@ namespace KBpRSaldBD
 
             object[] parametros;
 
-            // The DBNull test is always true here, since Params is no longer DBNull after the line
-            // above.
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
             {
                 parametros = (object[])Params;
             }
