@@ -308,11 +308,10 @@ namespace KBpRSaldBD
             {
                 g_data_in = p_data_in;
                 
-                object[] p_data_in1 = (object[])p_data_in;
                 object[] paramOUT;
                 int retVal;
 
-                retVal = com.ProgramLogin(p_data_in1, out paramOUT, out p_txtError);
+                retVal = com.ProgramLogin((object[])p_data_in, out paramOUT, out p_txtError);
                 p_data_out = paramOUT;
 
                 return retVal;
@@ -436,10 +435,9 @@ namespace KBpRSaldBD
         {
             try
             {
-                object[] paramIN = (object[])pArrPrograma;
                 object[] paramOUT;
 
-                com.BuscarPathProgramaArreglo(paramIN, pStParams, pStTipUsua, pStCodUsua, out paramOUT);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out paramOUT);
 
                 pDataOUT = paramOUT;
             }
@@ -465,11 +463,7 @@ namespace KBpRSaldBD
         {
             try
             {
-                object[] param = (object[])pDataIN;
-                int retVal;
-                retVal = com.GenerarRMT(param);
-
-                return retVal;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException oFe)
             {
@@ -493,8 +487,7 @@ namespace KBpRSaldBD
         {
             try
             {
-                object[] param = (Object[])pDataIN;
-                com.AsignaEmpresa(param);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException oFe)
             {
@@ -522,10 +515,9 @@ namespace KBpRSaldBD
         {
             try
             {
-                object[] param = (object[])pDataIN;
                 object[] paramOUT;
                 int retVal;
-                retVal = com.EjecutarSQL(param, out paramOUT, out pStError);
+                retVal = com.EjecutarSQL((object[])pDataIN, out paramOUT, out pStError);
                 pDataOUT = paramOUT;
                 return retVal;
             }
