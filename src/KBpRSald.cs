@@ -35,8 +35,8 @@ namespace KBpRSaldBD
         private void InicializaServer()
         {
             this.Set_Appserver(g_valueA, g_valueB);
-            // If ProgramLogin was never called, g_data_in is null and the cast inside ProgramLogin
-            // fails, so reconnecting needs a prior login.
+            // If ProgramLogin was never called, g_data_in is null, and ProgramLogin sends the
+            // server a null login input, since casting null to object[] does not fail.
             if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1) throw new COMException(g_Txterror);
         }
 
